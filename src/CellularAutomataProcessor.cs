@@ -132,11 +132,11 @@ public class CellularAutomataProcessor : WorldMapDataProcessor {
         ReplaceAroundCenter(GroundType.SEA, GroundType.GRASS, grassRadius.x, grassRadius.y);
         yield return null;
 
-        statusText = "Apply dirt-automata (1/2)";
+        statusText = "Apply grass-automata (1/2)";
         processData.AutomataOn(GroundType.GRASS);
         yield return null;
 
-        statusText = "Apply dirt-automata (2/2)";
+        statusText = "Apply grass-automata (2/2)";
         processData.AutomataOn(GroundType.GRASS);
 
         int steps = 3;

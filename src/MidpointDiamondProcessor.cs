@@ -100,6 +100,7 @@ public class MidpointDiamondProcessor : WorldMapDataProcessor {
 
             for (int j = 0; j < 4; j ++) {
                 wmd.tiles[s.corners[j]].height = Random.Range(startCornerHeight.x, startCornerHeight.y);
+                wmd.tiles[s.corners[j]].groundType = hc.GetGroundType(wmd.tiles[s.corners[j]].height);
             }
             squares.Add(s);
         } else {
