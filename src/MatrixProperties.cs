@@ -15,9 +15,10 @@ public class MatrixProperties : MonoBehaviour
 
     protected void Update()
     {
-        if (lastMatrix != transform.localToWorldMatrix)
+        Matrix4x4 matrix = transform.localToWorldMatrix;
+        if (lastMatrix != matrix)
         {
-            lastMatrix = transform.localToWorldMatrix;
+            lastMatrix = matrix;
             OnChanged.Invoke();
         }
     }
