@@ -86,7 +86,11 @@ public class FogDissolver : MonoBehaviour
 
     protected void OnDestroy()
     {
-        fogOfWar.Unsubscribe(this);
+        // The fog of war may already be gone, as when a scene unloads.
+        if (fogOfWar != null)
+        {
+            fogOfWar.Unsubscribe(this);
+        }
     }
 
     private float GetRadius()

@@ -106,10 +106,11 @@ public class FogOfWar : MonoBehaviour
 
     private void Recalculate()
     {
-        // Only vertices and colours change; triangles and UVs depend on grid size alone and stay
-        // as built in Start.
+        // Only vertices, colours and so normals change; triangles and UVs depend on grid size
+        // alone and stay as built in Start.
         meshFilter.mesh.vertices = GenerateVertices();
 		meshFilter.mesh.colors = GenerateColors();
+		meshFilter.mesh.RecalculateNormals();
     }
     
     protected void OnDrawGizmos()

@@ -13,7 +13,7 @@ public static class HSVColor
  
         // Hue is split into six 60-degree sextants; e.g. h = 150 gives sextant 2 and fraction f =
         // 0.5.
-        float range = h / 60;
+        float range = h % 360 / 60;
         int sextant = (int)range;
         float f = range - sextant;
         float p = v * (1 - s);
@@ -22,7 +22,7 @@ public static class HSVColor
  
         Color c = new Color(0, 0, 0, a);
  
-        // A hue of 360 or more lands in the default case, which is the 300 to 360 sextant.
+        // Hues wrap at 360, so 360 is red again; the default case is the 300 to 360 sextant.
         switch (sextant) 
         {
             case 0:
