@@ -373,11 +373,11 @@ public class WorldMapData
         
         var seaGroups = this.GetIndicesGroups(GroundType.SEA);
 
-        foreach (var @group in seaGroups)
+        foreach (var group in seaGroups)
         {
             // A candidate has no land within the tilesFromCoastMin radius but some land within the
             // tilesFromCoastMax radius.
-            foreach (var i in @group
+            foreach (var i in group
                 .Where(i => !this.TilesAround(GetX(i), GetY(i), tilesFromCoastMin, true)
                         .Where(t => t.groundType != GroundType.SEA)
                         .Any()
