@@ -177,10 +177,10 @@ public class FogOfWar : MonoBehaviour
     public float GetAlphaAt(Vector3 worldPosition)
     {
         float alpha = 1f;
-        foreach (FogDissolver tool in fogDissolvers)
+        foreach (FogDissolver fogDissolver in fogDissolvers)
         {
             // Multiplying means overlapping dissolvers clear more, e.g. 0.5 and 0.5 give 0.25.
-            alpha *= tool.GetAlphaAt(worldPosition);
+            alpha *= fogDissolver.GetAlphaAt(worldPosition);
         }
         // overallDissolveStrength limits clearing: at 0.5 a fully cleared point still keeps alpha
         // 0.5.
