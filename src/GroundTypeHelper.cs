@@ -94,7 +94,7 @@ public static class GroundTypeHelper {
     /// <summary>
     /// Integer weight per type; a type without a case gets 0.
     /// </summary>
-    public static int ToSpawnChange(this GroundType groundType) {
+    public static int ToSpawnChance(this GroundType groundType) {
         switch (groundType) {
             case GroundType.SEA:
                 return 10;

@@ -101,7 +101,7 @@ public class WorldMapData
         for (int i = 0; i < width * height; ++i)
         {
             worldMapData.tiles[i] = new WorldMapDataTile();
-            worldMapData.tiles[i].groundType = GroundTypeHelper.All().WeightedRandom(groundType => GroundTypeHelper.ToSpawnChange(groundType));
+            worldMapData.tiles[i].groundType = GroundTypeHelper.All().WeightedRandom(groundType => GroundTypeHelper.ToSpawnChance(groundType));
             worldMapData.tiles[i].height = UnityEngine.Random.Range(0f, 2f);
         }
 

@@ -26,11 +26,11 @@ public class MapDataTests
     {
         WorldMapData map = WorldMapData.Randomized(100, 100);
 
-        float total = GroundTypeHelper.All().Sum(type => type.ToSpawnChange());
+        float total = GroundTypeHelper.All().Sum(type => type.ToSpawnChance());
         foreach (GroundType type in GroundTypeHelper.All())
         {
             float share = map.tiles.Count(t => t.groundType == type) / 10000f;
-            Assert.InRange(share, type.ToSpawnChange() / total - 0.02f, type.ToSpawnChange() / total + 0.02f);
+            Assert.InRange(share, type.ToSpawnChance() / total - 0.02f, type.ToSpawnChance() / total + 0.02f);
         }
         Assert.All(map.tiles, t => Assert.InRange(t.height, 0f, 2f));
     }
