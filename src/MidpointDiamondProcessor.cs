@@ -28,7 +28,7 @@ public class MidpointDiamondProcessor : WorldMapDataProcessor {
         midPointDecreaser.CreateNewRandom();
         hc = GetComponent<HeightColoring>();
         // The corner height range is also the span used by HeightColoring for its percentages.
-        hc.SetMaximumHeights(new Vector2(startCornerHeight.x, startCornerHeight.y));
+        hc.SetMaximumHeights(startCornerHeight);
 
         return WorldMapData.Blank(mapWidth, mapWidth, GroundType.STONE);
     }
