@@ -185,8 +185,8 @@ public class WorldMapData
             }
             
             var indicesToCheck = new List<int>();
-            var circleIndices = new List<int>();
-            var processedIndices = new List<int>();
+            var groupIndices = new List<int>();
+            var nextIndices = new List<int>();
 
             indicesToCheck.Add(i);
 
@@ -194,28 +194,28 @@ public class WorldMapData
             {
                 // Each pass collects the next frontier of same-type neighbours not yet seen in the
                 // group, the current frontier or this frontier.
-                processedIndices = new List<int>();
+                nextIndices = new List<int>();
                 foreach (var index in indicesToCheck)
                 {
                     foreach(var tIndex in this.IndicesAround(GetX(index), GetY(index), 1))
                     {
                         if (this.tiles[tIndex].groundType == groundType
-                            && !circleIndices.Contains(tIndex)
+                            && !groupIndices.Contains(tIndex)
                             && !indicesToCheck.Contains(tIndex)
-                            && !processedIndices.Contains(tIndex)
+                            && !nextIndices.Contains(tIndex)
                         )
                         {
-                            processedIndices.Add(tIndex);
+                            nextIndices.Add(tIndex);
                         }
                     }
                     
-                    circleIndices.Add(index);
+                    groupIndices.Add(index);
                 }
                 
-                indicesToCheck = processedIndices;
+                indicesToCheck = nextIndices;
             }
             
-            groups.Add(circleIndices);
+            groups.Add(groupIndices);
         }
 
         return groups;
@@ -251,14 +251,14 @@ public class WorldMapData
 
         // Group tiles are first raised to float.MaxValue so only surrounding tiles can supply the
         // minimum. A group with no other neighbours stays at float.MaxValue.
-        foreach (var circle in indices)
+        foreach (var index in indices)
         {
-            this.tiles[circle].height = float.MaxValue;
+            this.tiles[index].height = float.MaxValue;
         }
 
-        foreach (var circle in indices)
+        foreach (var index in indices)
         {
-            foreach (var tIndex in this.IndicesAround(GetX(circle), GetY(circle), 1))
+            foreach (var tIndex in this.IndicesAround(GetX(index), GetY(index), 1))
             {
                 minimumHeight = Mathf.Min(minimumHeight, this.tiles[tIndex].height);
             }
