@@ -139,10 +139,10 @@ public class CellularAutomataProcessor : WorldMapDataProcessor {
         statusText = "Apply grass-automata (2/2)";
         processData.AutomataOn(GroundType.GRASS);
 
-        int steps = 3;
-        for (int i = 0; i < steps; i++) {
+        int seaAutomataSteps = 3;
+        for (int i = 0; i < seaAutomataSteps; i++) {
             yield return null;
-            statusText = "Apply sea-automata (" + (i + 1) + "/" + steps + ")";
+            statusText = "Apply sea-automata (" + (i + 1) + "/" + seaAutomataSteps + ")";
             processData.AutomataOn(GroundType.SEA);
         }
 
